@@ -47,8 +47,10 @@ namespace UnityEngine
 		internal static void LoadAfterFrame(string name) => pendingLevel = scenes.FindIndex(s => s.name == name);
 		internal static void Later(float time, Object obj) => doomed.Add((time, obj));
 
-		static IEnumerable<MonoBehaviour> Scripts() =>
-			objects.ToList().Where(o => !o.destroyed && o.activeInHierarchy).SelectMany(o => o.components.OfType<MonoBehaviour>().ToList());
+		/// <summary>The active objects, as they stand when the enumeration starts.</summary>
+		internal static IEnumerable<GameObject> Active() => objects.ToList().Where(o => !o.destroyed && o.activeInHierarchy);
+
+		static IEnumerable<MonoBehaviour> Scripts() => Active().SelectMany(o => o.components.OfType<MonoBehaviour>().ToList());
 
 		static bool Runs(MonoBehaviour b) => b.enabled && !b.destroyed && b.gameObject.activeInHierarchy;
 
@@ -78,7 +80,7 @@ namespace UnityEngine
 			}
 			foreach (var b in Scripts().Where(b => b.started && Runs(b)))
 				b.Send("Update");
-			foreach (var c in objects.ToList().Where(o => !o.destroyed && o.activeInHierarchy).SelectMany(o => o.components.ToList()))
+			foreach (var c in Active().SelectMany(o => o.components.ToList()))
 				c.Step();
 			foreach (var b in Scripts().Where(b => b.started && Runs(b)))
 				b.Send("OnGUI");

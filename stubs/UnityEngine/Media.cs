@@ -1,5 +1,7 @@
 // Stand-in for the Unity engine, not the engine itself: the camera, sound, texture, line and UI
 // components that the scripts use. Nothing is rendered or played; they hold their values.
+using System.Linq;
+
 namespace UnityEngine
 {
 	public class Camera : Behaviour
@@ -11,9 +13,9 @@ namespace UnityEngine
 		{
 			get
 			{
-				foreach (var o in Engine.objects)
+				foreach (var o in Engine.Active().Where(o => o.tag == "MainCamera"))
 				{
-					var c = o.tag == "MainCamera" && o.activeInHierarchy ? o.GetComponent<Camera>() : null;
+					var c = o.GetComponent<Camera>();
 					if (c != null && c.enabled)
 						return c;
 				}

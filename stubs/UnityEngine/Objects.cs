@@ -92,7 +92,7 @@ namespace UnityEngine
 
 		public static GameObject FindGameObjectWithTag(string tag) => FindGameObjectsWithTag(tag).FirstOrDefault();
 
-		public static GameObject[] FindGameObjectsWithTag(string tag) => Engine.objects.Where(o => !o.destroyed && o.activeInHierarchy && o.tag == tag).ToArray();
+		public static GameObject[] FindGameObjectsWithTag(string tag) => Engine.Active().Where(o => o.tag == tag).ToArray();
 
 		internal GameObject Copy(Transform parent, string copyName)
 		{
@@ -102,10 +102,7 @@ namespace UnityEngine
 			copy.transform.localRotation = transform.localRotation;
 			copy.transform.localScale = transform.localScale;
 			foreach (var c in components.Skip(1))
-			{
-				var clone = c.CloneFor(copy);
-				copy.components.Add(clone);
-			}
+				copy.components.Add(c.CloneFor(copy));
 			foreach (var child in transform.children.ToList())
 				child.gameObject.Copy(copy.transform, child.name);
 			return copy;

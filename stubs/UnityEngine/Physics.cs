@@ -21,7 +21,7 @@ namespace UnityEngine
 
 		/// <summary>The enabled colliders of active objects.</summary>
 		internal static IEnumerable<Collider> Colliders() =>
-			Engine.objects.ToList().Where(o => !o.destroyed && o.activeInHierarchy).SelectMany(o => o.components.OfType<Collider>()).Where(c => c.enabled);
+			Engine.Active().SelectMany(o => o.components.OfType<Collider>()).Where(c => c.enabled);
 
 		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance) => Raycast(ray.origin, ray.direction, out hitInfo, maxDistance);
 
@@ -111,6 +111,15 @@ namespace UnityEngine
 			return (min, max);
 		}
 
+		/// <summary>Lifts the object out of the ground plane; true when it stands on it.</summary>
+		internal bool Land()
+		{
+			float bottom = Bounds().min.y;
+			if (bottom <= 0)
+				transform.position += new Vector3(0, -bottom, 0);
+			return bottom <= 0;
+		}
+
 		internal bool Overlaps(Collider other)
 		{
 			var (a, b) = Bounds();
@@ -138,10 +147,7 @@ namespace UnityEngine
 		public void Move(Vector3 motion)
 		{
 			transform.position += motion;
-			float bottom = Bounds().min.y;
-			isGrounded = bottom <= 0;
-			if (isGrounded)
-				transform.position += new Vector3(0, -bottom, 0);
+			isGrounded = Land();
 			var now = Physics.Colliders().Where(c => c != this && Physics.Collide(this, c) && Overlaps(c)).ToList();
 			touching.RemoveWhere(c => !now.Contains(c));
 			foreach (var other in now.Where(touching.Add))
@@ -180,12 +186,8 @@ namespace UnityEngine
 				velocity += Physics.gravity * Time.deltaTime;
 			transform.position += velocity * Time.deltaTime;
 			var body = GetComponent<Collider>();
-			float bottom = body != null ? body.Bounds().min.y : transform.position.y;
-			if (bottom <= 0)
-			{
-				transform.position += new Vector3(0, -bottom, 0);
+			if (body != null && body.Land())
 				velocity = Vector3.zero;
-			}
 		}
 	}
 }
