@@ -105,8 +105,7 @@ public class enemyMovement : MonoBehaviour {
 	void lookAtPlayer(){
 		//thsi is smooth look at when the npc can see the player
 		if(canSeePlayer){
-			// Adds 0.5 to the stored position every frame while the player is seen, so the aim
-			// point drifts upward until checkLos overwrites it on the next raycast hit.
+			// Aims 0.5 above the position that checkLos stored from this frame's raycast hit.
 			playerPosition = new Vector3(playerPosition.x, playerPosition.y + 0.5f, playerPosition.z);
 			Quaternion targetRotation = Quaternion.LookRotation(playerPosition - transform.position);
 			transform.rotation = Quaternion.Slerp(transform.rotation, targetRotation, Time.deltaTime * LookAtSpeed);
@@ -123,7 +122,7 @@ public class enemyMovement : MonoBehaviour {
 
 		//look at for teh npc whne he can both see and hear.
 		if(canSeePlayer && canhearPlayer){
-			playerPosition = new Vector3(playerPosition.x, playerPosition.y + 0.5f, playerPosition.z);
+			playerPosition = new Vector3(Player.transform.position.x, Player.transform.position.y + 0.5f, Player.transform.position.z);
 			Quaternion targetRotation = Quaternion.LookRotation(playerPosition - transform.position);
 			transform.rotation = Quaternion.Slerp(transform.rotation, targetRotation, Time.deltaTime * LookAtSpeed);
 		}
@@ -262,6 +261,9 @@ public class enemyMovement : MonoBehaviour {
 	void  checkLos(){
 		//find the amount of objects in the npc's sight range
 		Collider[] colliders = Physics.OverlapSphere (transform.position,EnemySightRange);
+		// Sight holds only while this frame's ray reaches the player, so leaving the field of view
+		// or the sight range loses it too.
+		canSeePlayer = false;
 
 		// Only a collider tagged Player gets a direction; for any other collider the direction
 		// stays zero.

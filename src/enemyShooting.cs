@@ -56,7 +56,7 @@ public class enemyShooting : MonoBehaviour {
 			if (!em.isDead){
 				// if on awake, then disable on update
 				if (currentWeapon.GetComponent<BoxCollider>().enabled){
-					wb.enabled = false;
+					currentWeapon.GetComponent<BoxCollider>().enabled = false;
 
 				}
 				// if on awake, then disable on update
@@ -171,11 +171,11 @@ public class enemyShooting : MonoBehaviour {
 
 			//for weapons that shoot many pellets
 			if(wb.tag == "Shotgun"){
-				// Each pellet picks its own random x and y offset from forward, and each does
-				// pelletDamage separately.
+				// Each pellet picks its own random offset on the weapon point's x and y from
+				// forward, and each does pelletDamage separately.
 				for (int i = 0; i < wb.pelletsPerBullet; i ++){
 					//set ray
-					Ray ray = new Ray (wb.WeaponPoint.transform.position, wb.WeaponPoint.transform.forward + new Vector3 (Random.Range (-wb.pelletSpreadAmount, wb.pelletSpreadAmount),
+					Ray ray = new Ray (wb.WeaponPoint.transform.position, wb.WeaponPoint.transform.forward + wb.WeaponPoint.transform.rotation * new Vector3 (Random.Range (-wb.pelletSpreadAmount, wb.pelletSpreadAmount),
 							Random.Range (-wb.pelletSpreadAmount, wb.pelletSpreadAmount), 0));
 
 					//ray cast and find weathere there is a collision
@@ -190,9 +190,8 @@ public class enemyShooting : MonoBehaviour {
                         //if the object hit by the raycast has a rigidbody, then knockback the object backwards
                         if(hitgo.GetComponent<Rigidbody>() != null)
                         {
-                            // Pushes along the enemy's facing, applied in the hit body's local
-                            // space.
-                            hitgo.GetComponent<Rigidbody>().AddRelativeForce(transform.rotation * Vector3.forward * wb.knockbackForce, ForceMode.Impulse);
+                            // Pushes the hit body along the enemy's facing.
+                            hitgo.GetComponent<Rigidbody>().AddForce(transform.rotation * Vector3.forward * wb.knockbackForce, ForceMode.Impulse);
                         }
 
 						weaponFX (hitPoint, hitInfo);
@@ -242,9 +241,9 @@ public class enemyShooting : MonoBehaviour {
 						if(wb.name == "Assault Rifle"){ 
 							if( distanceFromtarget < 2000f){
 								dmg = wb.damage;	
-							}else if(distanceFromtarget > 2000f && distanceFromtarget < 2500f){
+							}else if(distanceFromtarget >= 2000f && distanceFromtarget < 2500f){
 								dmg = wb.damage * 0.75f;
-							}else if(distanceFromtarget > 3000f && distanceFromtarget < 3500f){
+							}else if(distanceFromtarget >= 2500f && distanceFromtarget < 3500f){
 								dmg = wb.damage * 0.6f;
 							}else{
 								dmg = wb.damage * 0.4f;
@@ -252,9 +251,9 @@ public class enemyShooting : MonoBehaviour {
 						}else{ 
 							if( distanceFromtarget < 1800f){
 								dmg = wb.damage;	
-							}else if(distanceFromtarget > 1800f && distanceFromtarget < 2200f){
+							}else if(distanceFromtarget >= 1800f && distanceFromtarget < 2200f){
 								dmg = wb.damage * 0.75f;
-							}else if(distanceFromtarget > 2200f && distanceFromtarget < 2900f){
+							}else if(distanceFromtarget >= 2200f && distanceFromtarget < 2900f){
 								dmg = wb.damage * 0.6f;
 							}else{
 								dmg = wb.damage * 0.4f;
@@ -265,7 +264,7 @@ public class enemyShooting : MonoBehaviour {
 					}
                     if(hitgo.GetComponent<Rigidbody>() != null)
                     {
-                        hitgo.GetComponent<Rigidbody>().AddRelativeForce(transform.rotation * Vector3.forward * wb.knockbackForce, ForceMode.Impulse);
+                        hitgo.GetComponent<Rigidbody>().AddForce(transform.rotation * Vector3.forward * wb.knockbackForce, ForceMode.Impulse);
                     }
 					weaponFX (hitPoint, hitInfo);
 

@@ -149,10 +149,13 @@ public class playerMovement : MonoBehaviour
 			}
 		}
 
-		// Gravity accumulates only while airborne; on the ground verticalVelocity keeps its last
-		// value until a jump replaces it.
+		// Gravity accumulates only while airborne. On the ground verticalVelocity is held at one
+		// frame's pull, which keeps the controller on the ground, so a fall off a ledge starts from
+		// rest; a jump replaces it.
 		if (!cc.isGrounded)
 			verticalVelocity += Physics.gravity.y * Time.deltaTime;
+		else
+			verticalVelocity = Physics.gravity.y * Time.deltaTime;
 
 		if (cc.isGrounded) 
 		{

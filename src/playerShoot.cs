@@ -96,6 +96,8 @@ public class playerShoot : MonoBehaviour {
                 if (!xh.enabled)
                     xh.enabled = true;
 
+                // The hand is empty, also when a grenade went off in it.
+                weaponInHand = false;
                 pickUpWeapon();
             }
         }
@@ -191,8 +193,8 @@ public class playerShoot : MonoBehaviour {
                 {
                     currentShotgunReloadCD = shotgunReloadCD;
                     wb.currentClipSize++;
-                    if(wb.close_pump_sound != null)
-                    Destroy(Instantiate(wb.close_pump_sound, transform.position, Quaternion.identity), wb.close_pump_sound.GetComponent<AudioSource>().clip.length);
+                    if(wb.reload_one_bullet_sound != null)
+                    Destroy(Instantiate(wb.reload_one_bullet_sound, transform.position, Quaternion.identity), wb.reload_one_bullet_sound.GetComponent<AudioSource>().clip.length);
                 }
             }
 
@@ -294,7 +296,7 @@ public class playerShoot : MonoBehaviour {
                     //if theres a rigidbody
                     if (hitObject.GetComponent<Rigidbody>() != null)
                     {
-                        hitObject.GetComponent<Rigidbody>().AddRelativeForce(transform.rotation * Vector3.forward * wb.knockbackForce, ForceMode.Impulse);
+                        hitObject.GetComponent<Rigidbody>().AddForce(transform.rotation * Vector3.forward * wb.knockbackForce, ForceMode.Impulse);
                     }
 
                     weaponFX(hitPoint, stabHit);
@@ -367,11 +369,11 @@ public class playerShoot : MonoBehaviour {
             //shotgun
             if (wb.tag == "Shotgun")
             {
-                // Each pellet gets its own random offset on x and y, added in world space to the
+                // Each pellet gets its own random offset on the camera's own x and y, added to the
                 // camera forward, and deals pelletDamage with no distance falloff.
                 for (int i = 0; i < wb.pelletsPerBullet; i++)
                 {
-                    Ray pelletcast = new Ray(wb.WeaponPoint.transform.position, Camera.main.transform.forward + new Vector3(Random.Range(-wb.pelletSpreadAmount, wb.pelletSpreadAmount), Random.Range(-wb.pelletSpreadAmount, wb.pelletSpreadAmount), 0));
+                    Ray pelletcast = new Ray(wb.WeaponPoint.transform.position, Camera.main.transform.forward + Camera.main.transform.rotation * new Vector3(Random.Range(-wb.pelletSpreadAmount, wb.pelletSpreadAmount), Random.Range(-wb.pelletSpreadAmount, wb.pelletSpreadAmount), 0));
                     RaycastHit hittedPellet;
 
                     if (Physics.Raycast(pelletcast, out hittedPellet, wb.gunRange))
@@ -466,11 +468,11 @@ public class playerShoot : MonoBehaviour {
                                 {
                                     damageModifier = wb.damage;
                                 }
-                                else if (sqrDistance > 2000 && sqrDistance < 2500)
+                                else if (sqrDistance >= 2000 && sqrDistance < 2500)
                                 {
                                     damageModifier = wb.damage * .75f;
                                 }
-                                else if (sqrDistance > 3000 && sqrDistance < 3500)
+                                else if (sqrDistance >= 2500 && sqrDistance < 3500)
                                 {
                                     damageModifier = wb.damage * .60f;
                                 }
@@ -488,11 +490,11 @@ public class playerShoot : MonoBehaviour {
                                 {
                                     damageModifier = wb.damage;
                                 }
-                                else if (sqrDistance > 1800 && sqrDistance < 2200)
+                                else if (sqrDistance >= 1800 && sqrDistance < 2200)
                                 {
                                     damageModifier = wb.damage * .75f;
                                 }
-                                else if (sqrDistance > 2200 && sqrDistance < 2900)
+                                else if (sqrDistance >= 2200 && sqrDistance < 2900)
                                 {
                                     damageModifier = wb.damage * .6f;
                                 }
@@ -513,7 +515,7 @@ public class playerShoot : MonoBehaviour {
                     //if theres a rigidbody
                     if (hitObject.GetComponent<Rigidbody>() != null)
                     {
-                        hitObject.GetComponent<Rigidbody>().AddRelativeForce(transform.rotation * Vector3.forward * wb.knockbackForce, ForceMode.Impulse);
+                        hitObject.GetComponent<Rigidbody>().AddForce(transform.rotation * Vector3.forward * wb.knockbackForce, ForceMode.Impulse);
                     }
 
                     weaponFX(hitPoint, hitInfo);

@@ -54,6 +54,32 @@ public class LevelTests : Play
 	}
 
 	[Fact]
+	public void An_enemy_loses_sight_of_a_player_outside_its_field_of_view_and_runs_to_where_it_saw_him()
+	{
+		Level();
+		Do("axis Horizontal 1");
+		Until(() => Rifleman.canSeePlayer);
+		var seen = Player.position;
+		Do("axis Horizontal 0");
+		Player.position = new Vector3(0, 0, 40);
+		Do("wait 0.1");
+		Assert.False(Rifleman.canSeePlayer);
+		float away = Vector3.Distance(Rifleman.transform.position, seen);
+		Do("wait 1");
+		Assert.True(Vector3.Distance(Rifleman.transform.position, seen) < away - 4);
+	}
+
+	[Fact]
+	public void An_enemy_assault_rifle_keeps_six_tenths_of_its_damage_from_2500_to_3500_square_units()
+	{
+		Level();
+		Find("Rifle").name = "Assault Rifle";
+		Player.position = new Vector3(-17, 0, -31);
+		Until(() => PlayerHealth.Health < 100);
+		Assert.Equal(97, PlayerHealth.Health);
+	}
+
+	[Fact]
 	public void An_enemy_hit_from_behind_sees_the_player_at_once()
 	{
 		Level();
@@ -138,7 +164,7 @@ public class LevelTests : Play
 	}
 
 	[Fact]
-	public void A_shotgunner_fires_pellets_each_for_pellet_damage_and_reloads_two_seconds_longer()
+	public void A_shotgunner_fires_pellets_each_for_pellet_damage_spread_sideways_and_reloads_two_seconds_longer()
 	{
 		Level();
 		PickUp(60);
@@ -146,6 +172,10 @@ public class LevelTests : Play
 		Do("hold Fire1", "wait 0.02", "release Fire1");
 		Until(() => PlayerHealth.Health < 100);
 		Assert.Equal(100 - 6 * 3, PlayerHealth.Health);
+		// He faces along x: the puffs where the pellets hit the player's side lie apart in z.
+		var hits = Engine.objects.Where(o => o.name == "Effect(Clone)" && Mathf.Abs(o.transform.position.x + 0.5f) < 0.01f).Select(o => o.transform.position.z).ToList();
+		Assert.Equal(6, hits.Count);
+		Assert.True(hits.Max() - hits.Min() > 0.05f);
 
 		var shooting = Get<enemyShooting>("Shotgunner");
 		Until(() => shooting.reloading);

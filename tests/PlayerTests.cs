@@ -105,7 +105,7 @@ public class PlayerTests : Play
 	}
 
 	[Fact]
-	public void A_pistol_fires_once_a_press_and_past_1800_square_units_loses_a_quarter_where_the_rifle_does_not()
+	public void A_pistol_fires_once_a_press_and_past_1800_square_units_loses_a_quarter_where_the_rifle_keeps_it_to_2000_and_six_tenths_from_2500()
 	{
 		PickUp(60);
 		Turn(210);
@@ -120,6 +120,9 @@ public class PlayerTests : Play
 		Player.position = new Vector3(27.5f, 0, 0);
 		Do("hold Fire1", "wait 0.05", "release Fire1");
 		Assert.Equal(90, Shotgunner.Health);
+		Player.position = new Vector3(36, 0, 0);
+		Do("wait 0.1", "hold Fire1", "wait 0.05", "release Fire1");
+		Assert.Equal(84, Shotgunner.Health);
 	}
 
 	[Fact]
@@ -149,13 +152,16 @@ public class PlayerTests : Play
 	}
 
 	[Fact]
-	public void A_shotgun_shot_fires_its_pellets_each_for_pellet_damage()
+	public void A_shotgun_shot_fires_its_pellets_each_for_pellet_damage_spread_sideways()
 	{
 		PickUp(120);
 		Turn(150);
 		Do("hold Fire1", "wait 0.1", "release Fire1");
 		Assert.Equal(5, Weapon("Shotgun").currentClipSize);
 		Assert.Equal(100 - 8 * 8, Shotgunner.Health);
+		// Facing along x, the holes on the Shotgunner lie apart in z.
+		var holes = Engine.objects.Where(o => o.name == "Effect(Clone)" && o.transform.parent == Find("Shotgunner").transform).Select(o => o.transform.position.z).ToList();
+		Assert.True(holes.Max() - holes.Min() > 0.05f);
 	}
 
 	[Fact]
@@ -203,7 +209,7 @@ public class PlayerTests : Play
 	}
 
 	[Fact]
-	public void A_grenade_is_thrown_on_release_and_explodes_when_its_fuse_ends()
+	public void A_grenade_is_thrown_on_release_and_explodes_when_its_fuse_ends_in_the_air_or_in_the_hand()
 	{
 		PickUp(-60);
 		Turn(-30);
@@ -216,6 +222,13 @@ public class PlayerTests : Play
 		Assert.True(grenade == null);
 		Assert.Equal(20, Shotgunner.Health);
 		Assert.Equal(100, Get<healthManager>("Player").Health);
+
+		// Held past its fuse it goes off in the hand, which is then free for the next weapon.
+		Level();
+		PickUp(-60);
+		Do("hold Fire1", "wait 3.1", "release Fire1");
+		PickUp(-60);
+		Assert.Same(Find("Knife"), Get<playerShoot>("Player").currentWeapon);
 	}
 
 	[Fact]

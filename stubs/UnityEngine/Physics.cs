@@ -172,11 +172,13 @@ namespace UnityEngine
 		public RigidbodyConstraints constraints;
 		public Vector3 velocity;
 
-		public void AddRelativeForce(Vector3 force, ForceMode mode)
+		public void AddForce(Vector3 force, ForceMode mode)
 		{
 			if (!isKinematic)
-				velocity += transform.rotation * force;
+				velocity += force;
 		}
+
+		public void AddRelativeForce(Vector3 force, ForceMode mode) => AddForce(transform.rotation * force, mode);
 
 		internal override void Step()
 		{
